@@ -15,9 +15,7 @@ namespace DatasetWithXsd
         public static DataSet gatherMetaData(DataSet ds)
         {
             XmlDocument metaDataSchema = new XmlDocument();
-            // Relative path, resolved against the process's current directory rather than the
-            // executable's folder.
-            metaDataSchema.Load("Metadata Xsd\\MetaData.xsd");
+            metaDataSchema.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Metadata Xsd", "MetaData.xsd"));
             // Passes false so the metadata schema is loaded as written, without adding dataset
             // attributes.
             DataSet metadata = setupDataSet(metaDataSchema, new DataSet(), false);
@@ -44,7 +42,7 @@ namespace DatasetWithXsd
                         row["ParentTable"] = ds.Relations[i].ParentTable;
                         row["ParentColumn"] = ds.Relations[i].ParentColumns[j].ColumnName;
                         row["ChildTable"] = ds.Relations[i].ChildTable;
-                        row["ChildColumn"] = ds.Relations[i].ChildColumns[j].ColumnName;
+                        row["ChildColumn"] = ds.Relations[i].ChildColumns[k].ColumnName;
                         metadata.Tables["Relations"].Rows.Add(row);
                     }
                 }
